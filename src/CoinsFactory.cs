@@ -1,0 +1,57 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Lazily created singleton pool. It holds inactive coin pieces under parent, up to max_Coins.
+/// </summary>
+public class CoinsFactory {
+
+
+		public int max_Coins;
+		public GameObject parent;
+		private List<GameObject> CoinssList= new List<GameObject>();
+		private static CoinsFactory coinsIns;
+		public static CoinsFactory coinsInstance{
+			get
+			{
+				if(coinsIns == null) {
+					coinsIns = new CoinsFactory();
+				}
+				return coinsIns;
+			}
+		}
+
+		/// <summary>
+		/// Items beyond max_Coins are not pooled and stay active where they are.
+		/// </summary>
+		public void setCoins(GameObject coins){
+			if(CoinssList.Count < max_Coins) {
+				CoinssList.Add(coins);
+				coins.transform.position = parent.transform.position;
+				coins.transform.parent = parent.transform;
+				coins.SetActive(false);
+			}
+		}
+
+		public  GameObject getCoins(){
+			if(CoinssList.Count > 0) {
+				GameObject coins;
+				// The index is drawn from 0 to max_Coins-4 against the full size, so this needs
+				// more than three prefabs. Once the pool shrinks below that range, the index can
+				// exceed Count.
+				int randomness=Random.Range(0,max_Coins-3);
+
+				coins = CoinssList[randomness];
+				coins.SetActive(true);
+				CoinssList.RemoveAt(randomness);
+				return coins;
+			}
+			return null;
+		}
+
+		public void resetCoinsFactory(){
+			CoinssList.Clear();
+		}
+
+
+}
