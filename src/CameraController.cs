@@ -41,6 +41,7 @@ public class CameraController : MonoBehaviour {
 		else if(x>30){
 			night = false;
 		}
+		camColorStart = camera.GetComponent<Camera> ().backgroundColor;
 		if (night) {
 			camera.GetComponent<Camera> ().backgroundColor = new Color (0f, 0f, 0f, 1f);
 			RenderSettings.fogColor = new Color (0f, 0f, 0f, 1f);
@@ -48,7 +49,6 @@ public class CameraController : MonoBehaviour {
 		} else {
 			camColoronStart = camera.GetComponent<Camera> ().backgroundColor;
 			fogColoronStart = RenderSettings.fogColor;
-			camColorStart = camColoronStart;
 			drTimer = 0f;
 			dr = 0.44f;
 			dg = 0.44f;

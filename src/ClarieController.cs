@@ -229,7 +229,7 @@ public class ClarieController : MonoBehaviour {
 			coinsCollector.transform.position=new Vector3(coinsCollector.transform.position.x,coinsCollector.transform.position.y,this.gameObject.transform.position.z-10f);
 			if(timerForMagnet>timerMagnet){
 				coinsCollector.SetActive (false);
-				ClarieObsGenerator.ins.nowSearch = false;
+				EltevelObsgenerator.ins.nowSearch = false;
 				coinsCollector2.SetActive (false);
 				timerForMagnet=0;
 				startTimerForMagnet=false;

@@ -36,10 +36,8 @@ public class CoinsFactory {
 		public  GameObject getCoins(){
 			if(CoinssList.Count > 0) {
 				GameObject coins;
-				// The index is drawn from 0 to max_Coins-4 against the full size, so this needs
-				// more than three prefabs. Once the pool shrinks below that range, the index can
-				// exceed Count.
-				int randomness=Random.Range(0,max_Coins-3);
+				// The index is drawn within the pool's current Count.
+				int randomness=Random.Range(0,CoinssList.Count);
 
 				coins = CoinssList[randomness];
 				coins.SetActive(true);

@@ -32,9 +32,8 @@ public class ObstaclesFactory {
 		public  GameObject getObstacles(){
 			if(ObstaclesList.Count > 0) {
 				GameObject obstacle;
-				// The index ranges from 0 to max_Obstacles-4, so the pool needs at least four
-				// prefabs. The draw ignores the current Count.
-				int randomness=Random.Range(0,max_Obstacles-3);
+				// The index is drawn within the pool's current Count.
+				int randomness=Random.Range(0,ObstaclesList.Count);
 
 				obstacle = ObstaclesList[randomness];
 				obstacle.SetActive(true);

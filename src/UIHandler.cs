@@ -4,8 +4,8 @@ using UnityEngine.UI;
 /// <summary>
 /// Counts score in gameplay and shows it on the left-hand labels.
 /// </summary>
-public class GameController : MonoBehaviour {
-    public static GameController ins;
+public class UIHandler : MonoBehaviour {
+    public static UIHandler ins;
 
     Text score;
     Text Gold;
@@ -13,6 +13,9 @@ public class GameController : MonoBehaviour {
     float nxtInc = 0f;
     public int SCOcounter;
     public int goldcounter;
+    public int Brkpcounter;
+    public int DialogNo;
+    public GameObject DialogPanel;
 
     //leftScreen
     public Text scoreLeft;
@@ -25,6 +28,15 @@ public class GameController : MonoBehaviour {
         // Stops the screen from dimming while the game runs.
         Screen.sleepTimeout = SleepTimeout.NeverSleep;
 	}
+
+    /// <summary>
+    /// What a gameplay button calls: GamePlayDialog reads DialogNo when its panel opens.
+    /// </summary>
+    public void ShowDialog(int no)
+    {
+        DialogNo = no;
+        DialogPanel.SetActive(true);
+    }
 	
 	// Update is called once per frame
 	void Update ()
