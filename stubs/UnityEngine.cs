@@ -375,14 +375,13 @@ namespace UnityEngine
                 }
                 r.force = Vector3.zero;
             }
-            List<Collider> cols = live.SelectMany(g => g.GetComponents<Collider>()).ToList();
+            List<(Collider c, Rigidbody r)> cols = live.SelectMany(g => g.GetComponents<Collider>()).Select(c => (c, c.attachedRigidbody)).ToList();
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
-                    Collider a = cols[i], b = cols[j];
-                    Rigidbody ra = a.attachedRigidbody, rb = b.attachedRigidbody;
-                    if ((ra == null && rb == null) || ra == rb || !a.Overlaps(b)) continue;
+                    Collider a = cols[i].c, b = cols[j].c;
+                    if ((cols[i].r == null && cols[j].r == null) || cols[i].r == cols[j].r || !a.Overlaps(b)) continue;
                     now.Add((a, b));
                     Contact(a, b, contacts.Contains((a, b)) ? "Stay" : "Enter");
                 }
@@ -415,6 +414,8 @@ namespace UnityEngine
     public static class Engine
     {
         public static Action<int> BuildLevel;
+        /// <summary>Every object in the level, for the host to look at.</summary>
+        public static IEnumerable<GameObject> Objects => scene;
         public static int frameCount;
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<GameObject> doomed = new List<GameObject>();
