@@ -134,12 +134,12 @@ public class Jobs
         Play.Run();
         Levels.Swipe("left", "right");
         Levels.Run(0.5f);
+        float speed = Levels.Lui.LuiRunningSpeed;
         Play.Ahead(EltevelObsgenerator.ins.ObstaclesPrefab[0], 4);
         Levels.Run(0.5f);
-        float before = Levels.Lui.speedBeforeDeath;
         Levels.Tap("clarierevive");
         Assert.False(Levels.Clarie.anim.GetBool("ClarieDie"));
-        Assert.Equal(before - 1.5f, Levels.Lui.LuiRunningSpeed, 1);
+        Assert.InRange(Levels.Lui.LuiRunningSpeed, speed - 1.5f, speed - 1.45f);
         Levels.Run(0.5f);
         Assert.Equal(Levels.Lui.transform.position.z, Levels.Clarie.transform.position.z);
     }
