@@ -63,6 +63,7 @@ public static class Levels
         List<string> lines = new List<string> { string.Format(System.Globalization.CultureInfo.InvariantCulture, "[level {0}, {1:F2} s]", Level, Time.timeSinceLevelLoad) };
         lines.Add("texts: " + string.Join(" | ", Texts.Where(t => t.gameObject.activeInHierarchy).Select(t => t.gameObject.name + " \"" + t.text + "\"")));
         lines.Add("shown: " + string.Join(", ", Shown.Where(p => p.Value.activeInHierarchy).Select(p => p.Key)));
+        if (Application.openedURL != null) lines.Add("opened " + Application.openedURL);
         if (Level == 1)
         {
             lines.Add("Lui " + Lui.transform.position + (Lui.GetComponent<Animator>().GetBool("LuiDie") ? " down" : " running")

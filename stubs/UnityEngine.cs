@@ -70,12 +70,13 @@ namespace UnityEngine
         public static int FloorToInt(float f) => (int)Math.Floor(f);
     }
 
+    /// <summary>The int Range leaves out its upper bound; the float Range can give either bound.</summary>
     public static class Random
     {
         static System.Random rng = new System.Random(0);
         public static void InitState(int seed) { rng = new System.Random(seed); }
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + (float)(rng.Next(0, int.MaxValue) / (double)(int.MaxValue - 1)) * (max - min);
     }
 
     public static class Time
