@@ -417,7 +417,7 @@ namespace UnityEngine
         public static Action<int> BuildLevel;
         /// <summary>Every object in the level, for the host to look at.</summary>
         public static IEnumerable<GameObject> Objects => scene;
-        public static int frameCount;
+        internal static int frameCount;
         internal static readonly List<GameObject> scene = new List<GameObject>();
         internal static readonly List<GameObject> doomed = new List<GameObject>();
         internal static int pendingLevel = -1;
@@ -455,11 +455,6 @@ namespace UnityEngine
         {
             foreach (GameObject g in go.Tree()) { g.prefab = true; scene.Remove(g); }
             return go;
-        }
-
-        public static void Run(float seconds)
-        {
-            for (int i = (int)Math.Round(seconds * 60); i > 0 && !Application.quitRequested; i--) Frame();
         }
 
         /// <summary>A level asked for in the frame before is loaded at the start of this one.</summary>
