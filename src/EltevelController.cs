@@ -235,16 +235,23 @@ public class EltevelController : MonoBehaviour
                 anim.speed = anim.speed + AnimationsSpeedIncrement;
                 increaseAnimSpeed = 0;
             }
-            // Once Clarie dies, his speeds are saved for her revives, then he takes the same boost
-            // she takes when he dies.
-            if (ClarieController.ins.anim.GetBool("ClarieDie") && !speedAdded)
+        }
+        // Once Clarie dies, whether he runs or is down, his speeds are saved for her revives, then
+        // he takes the same boost she takes when he dies.
+        if (ClarieController.ins.anim.GetBool("ClarieDie") && !speedAdded)
+        {
+            speedBeforeDeath = LuiRunningSpeed;
+            AnimSpeedBeforeDeath = anim.speed;
+            LuiRunningSpeed = LuiRunningSpeed + 3.5f;
+            if (anim.speed < 1f)
             {
-                speedBeforeDeath = LuiRunningSpeed;
-                AnimSpeedBeforeDeath = anim.speed;
-                LuiRunningSpeed = LuiRunningSpeed + 3.5f;
-                anim.speed = anim.speed < 1f ? 1f : anim.speed + 0.05f;
-                speedAdded = true;
+                anim.speed = 1;
             }
+            else
+            {
+                anim.speed = anim.speed + 0.05f;
+            }
+            speedAdded = true;
         }
 
 

@@ -213,6 +213,23 @@ public class Rules
     }
 
     [Fact]
+    public void Revive_ClarieFirst_WhileEltevelIsDown_SetsHimBelowHisSpeedBeforeTheBoost()
+    {
+        Play.Run();
+        Levels.Run(0.5f);
+        float speed = Levels.Lui.LuiRunningSpeed;
+        Play.Ahead(EltevelObsgenerator.ins.ObstaclesPrefab[0], 4);
+        Levels.Run(0.5f);
+        Assert.True(Levels.Lui.anim.GetBool("LuiDie") && Levels.Clarie.anim.GetBool("ClarieDie"));
+        Levels.Tap("clarierevive");
+        Levels.Tap("luirevive");
+        Assert.InRange(Levels.Lui.LuiRunningSpeed, speed - 1.5f, speed - 1.45f);
+        float z = Levels.Lui.transform.position.z;
+        Levels.Run(0.5f);
+        Assert.True(Levels.Lui.transform.position.z > z + 10);
+    }
+
+    [Fact]
     public void SpeedRamp_StopsWhileDown()
     {
         Play.Run();
