@@ -177,9 +177,18 @@ public class Jobs
         GameObject[] coins = Enumerable.Range(0, 3).Select(i => CoinsFactory.coinsInstance.getCoins()).ToArray();
         Assert.All(coins, c => Assert.True(c.activeSelf));
         Assert.Equal(3, coins.Select(c => c.tag).Distinct().Count());
+        Assert.NotNull(ObstaclesFactory.obstacleInstance.getObstacles());
+        Assert.NotNull(ObstaclesFactory.obstacleInstance.getObstacles());
+        // A fuller pool still draws within what is left, so every piece comes out once, then null.
+        CoinsFactory.coinsInstance.max_Coins = ObstaclesFactory.obstacleInstance.max_Obstacles = 10;
+        for (int i = 0; i < 10; i++)
+        {
+            CoinsFactory.coinsInstance.setCoins(new GameObject("coin" + i));
+            ObstaclesFactory.obstacleInstance.setObstacles(new GameObject("obstacle" + i));
+        }
+        Assert.Equal(10, Enumerable.Range(0, 10).Select(i => CoinsFactory.coinsInstance.getCoins().name).Distinct().Count());
+        Assert.Equal(10, Enumerable.Range(0, 10).Select(i => ObstaclesFactory.obstacleInstance.getObstacles().name).Distinct().Count());
         Assert.Null(CoinsFactory.coinsInstance.getCoins());
-        Assert.NotNull(ObstaclesFactory.obstacleInstance.getObstacles());
-        Assert.NotNull(ObstaclesFactory.obstacleInstance.getObstacles());
         Assert.Null(ObstaclesFactory.obstacleInstance.getObstacles());
     }
 

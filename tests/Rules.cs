@@ -280,26 +280,6 @@ public class Rules
     }
 
     [Fact]
-    public void Pools_DrawWithinWhatIsLeft_ThenHandOutNull()
-    {
-        Play.Run();
-        CoinsFactory coins = CoinsFactory.coinsInstance;
-        ObstaclesFactory obstacles = ObstaclesFactory.obstacleInstance;
-        coins.resetCoinsFactory();
-        obstacles.resetObstaclesFactory();
-        coins.max_Coins = obstacles.max_Obstacles = 10;
-        for (int i = 0; i < 10; i++)
-        {
-            coins.setCoins(new GameObject("coin" + i));
-            obstacles.setObstacles(new GameObject("obstacle" + i));
-        }
-        Assert.Equal(10, Enumerable.Range(0, 10).Select(i => coins.getCoins().name).Distinct().Count());
-        Assert.Equal(10, Enumerable.Range(0, 10).Select(i => obstacles.getObstacles().name).Distinct().Count());
-        Assert.Null(coins.getCoins());
-        Assert.Null(obstacles.getObstacles());
-    }
-
-    [Fact]
     public void Facebook_LoginError_ShowsTheErrorPanel()
     {
         Levels.Start(1);
