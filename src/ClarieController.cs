@@ -439,7 +439,6 @@ public class ClarieController : MonoBehaviour {
 	}
 	public bool IsGrounded()
 	{
-		float distanceToPointsCheck = collider.radius - 0.1f;
 		float distanceToGround = 0.1f;
 		// Subtracting a negative offset raises the origin 0.1 above the pivot. With a 0.1 reach,
 		// only ground between the pivot and that origin counts.

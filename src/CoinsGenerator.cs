@@ -17,7 +17,7 @@ public class CoinsGenerator : MonoBehaviour {
 		instance.max_Coins = CoinsPrefab.Length;
 		for(int i=0;i<instance.max_Coins;i++)
 		{
-			CoinssGO = (GameObject)Instantiate(CoinsPrefab[i],this.gameObject.transform.position, Quaternion.identity);
+			CoinssGO = Instantiate(CoinsPrefab[i],this.gameObject.transform.position, Quaternion.identity);
 			CoinssGO.transform.parent = this.gameObject.transform;
 			instance.setCoins(CoinssGO);
 		}

@@ -491,7 +491,6 @@ public class EltevelController : MonoBehaviour
 
     public bool IsGrounded()
     {
-        float collider_Radius = collider.radius - 0.1f;
         // Subtracting -0.1 raises the start point by 0.1. RayLength is negative, so the ray points
         // down and reaches castDistance, 1.32, toward the ground layers.
         Vector3 _ray_start_point = transform.position - new Vector3(0, -0.1f, 0);

@@ -58,9 +58,9 @@ public class EltevelObsgenerator : MonoBehaviour
 			}
 			if (Selected_Value < 4) 
 			{
-				int RandomObstacleNo = Random.Range (0, CoinsPrefab.Length);
+				int RandomCoinsNo = Random.Range (0, CoinsPrefab.Length);
 
-				GameObject CoinPrefab_ = ((GameObject)Instantiate (CoinsPrefab [RandomObstacleNo], new Vector3 (0, 0, playerTransform.position.z + zDistance), Quaternion.identity));
+				Instantiate (CoinsPrefab [RandomCoinsNo], new Vector3 (0, 0, playerTransform.position.z + zDistance), Quaternion.identity);
             } 
 			else if(Selected_Value >= 4  && Selected_Value <= 4) 
 			{
@@ -70,19 +70,19 @@ public class EltevelObsgenerator : MonoBehaviour
                 {
                     nowSearch = true;
                 }
-				GameObject PickupsPrefab_ = ((GameObject)Instantiate(PickupsPrefab[RandomPickupsNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity));
+				Instantiate(PickupsPrefab[RandomPickupsNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity);
             }
             else if (Selected_Value >= 5 && Selected_Value < 10)
             {
 
                 int RandomObstacleNo = Random.Range(0, ObstaclesPrefab.Length);
 
-                GameObject Obstaclesprefab_ = ((GameObject)Instantiate(ObstaclesPrefab[RandomObstacleNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity));
+                Instantiate(ObstaclesPrefab[RandomObstacleNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity);
             }
             else if (Selected_Value >= 10 && Selected_Value <= 16)
             {
                 int RandomCouplesNo = Random.Range(0, CouplePrefab.Length);
-                GameObject CouplePrefab_ = ((GameObject)Instantiate(CouplePrefab[RandomCouplesNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity));
+                Instantiate(CouplePrefab[RandomCouplesNo], new Vector3(0, 0, playerTransform.position.z + zDistance), Quaternion.identity);
             }
 
             //update the lastzPos variable to the current z position of the player

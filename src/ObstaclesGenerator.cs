@@ -16,7 +16,7 @@ public class ObstaclesGenerator : MonoBehaviour {
 		instance.max_Obstacles = ObstaclesPrefab.Length;
 		for(int i=0;i<instance.max_Obstacles;i++)
 		{
-			obstaclesGO = (GameObject)Instantiate(ObstaclesPrefab[i],this.gameObject.transform.position, Quaternion.identity);
+			obstaclesGO = Instantiate(ObstaclesPrefab[i],this.gameObject.transform.position, Quaternion.identity);
 			obstaclesGO.transform.parent = this.gameObject.transform;
 			instance.setObstacles(obstaclesGO);
 		}
