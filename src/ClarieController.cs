@@ -52,7 +52,7 @@ public class ClarieController : MonoBehaviour {
 	public float PlayerSpeedIncrement,AnimationsSpeedIncrement;
 	public float speedBeforeDeath;
 	public float AnimSpeedBeforeDeath;
-	float increreaseSpeed,increaseAnimSpeed;
+	float increaseSpeed,increaseAnimSpeed;
 	bool showingPatch;
 	int goldReduce;
 	int nopotionTimer;
@@ -251,11 +251,11 @@ public class ClarieController : MonoBehaviour {
 			if (!anim.GetBool ("ClarieDie")) {
 				// Running speed rises by PlayerSpeedIncrement every 0.1 s, and animation speed
 				// rises every 2 s. An increment of 0.01 adds 0.1 speed per second.
-				increreaseSpeed += Time.deltaTime;
+				increaseSpeed += Time.deltaTime;
 				increaseAnimSpeed += Time.deltaTime;
-				if (increreaseSpeed > 0.1f) {
+				if (increaseSpeed > 0.1f) {
 					ClarieRunningSpeed = ClarieRunningSpeed + PlayerSpeedIncrement;
-					increreaseSpeed = 0;
+					increaseSpeed = 0;
 				}
 				if (increaseAnimSpeed > 2f) {
 					anim.speed = anim.speed + AnimationsSpeedIncrement;

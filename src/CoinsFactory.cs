@@ -9,7 +9,7 @@ public class CoinsFactory {
 
 		public int max_Coins;
 		public GameObject parent;
-		private List<GameObject> CoinssList= new List<GameObject>();
+		private List<GameObject> CoinsList= new List<GameObject>();
 		private static CoinsFactory coinsIns;
 		public static CoinsFactory coinsInstance{
 			get
@@ -25,8 +25,8 @@ public class CoinsFactory {
 		/// Items beyond max_Coins are not pooled and stay active where they are.
 		/// </summary>
 		public void setCoins(GameObject coins){
-			if(CoinssList.Count < max_Coins) {
-				CoinssList.Add(coins);
+			if(CoinsList.Count < max_Coins) {
+				CoinsList.Add(coins);
 				coins.transform.position = parent.transform.position;
 				coins.transform.parent = parent.transform;
 				coins.SetActive(false);
@@ -34,21 +34,21 @@ public class CoinsFactory {
 		}
 
 		public  GameObject getCoins(){
-			if(CoinssList.Count > 0) {
+			if(CoinsList.Count > 0) {
 				GameObject coins;
 				// The index is drawn within the pool's current Count.
-				int randomness=Random.Range(0,CoinssList.Count);
+				int randomness=Random.Range(0,CoinsList.Count);
 
-				coins = CoinssList[randomness];
+				coins = CoinsList[randomness];
 				coins.SetActive(true);
-				CoinssList.RemoveAt(randomness);
+				CoinsList.RemoveAt(randomness);
 				return coins;
 			}
 			return null;
 		}
 
 		public void resetCoinsFactory(){
-			CoinssList.Clear();
+			CoinsList.Clear();
 		}
 
 

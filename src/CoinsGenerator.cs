@@ -6,7 +6,7 @@ using UnityEngine;
 public class CoinsGenerator : MonoBehaviour {
 
 	public GameObject[] CoinsPrefab ;
-	private GameObject CoinssGO;
+	private GameObject CoinsGO;
 	private CoinsFactory instance = CoinsFactory.coinsInstance;
 	// Use this for initialization
 	void Start () {
@@ -17,9 +17,9 @@ public class CoinsGenerator : MonoBehaviour {
 		instance.max_Coins = CoinsPrefab.Length;
 		for(int i=0;i<instance.max_Coins;i++)
 		{
-			CoinssGO = Instantiate(CoinsPrefab[i],this.gameObject.transform.position, Quaternion.identity);
-			CoinssGO.transform.parent = this.gameObject.transform;
-			instance.setCoins(CoinssGO);
+			CoinsGO = Instantiate(CoinsPrefab[i],this.gameObject.transform.position, Quaternion.identity);
+			CoinsGO.transform.parent = this.gameObject.transform;
+			instance.setCoins(CoinsGO);
 		}
 	}
 

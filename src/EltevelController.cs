@@ -55,7 +55,7 @@ public class EltevelController : MonoBehaviour
     bool swipeLeRi = true;
     float timerForMagnet = 0f;
     float timerMagnet = 10f;
-    float increreaseSpeed = 0f;
+    float increaseSpeed = 0f;
     float increaseAnimSpeed = 0f;
     int goldReduce = 0;
     int nopotionTimer = 0;
@@ -219,15 +219,15 @@ public class EltevelController : MonoBehaviour
         if (LuiStartRunning && !anim.GetBool("LuiDie"))
         {
 
-            increreaseSpeed += Time.deltaTime;
+            increaseSpeed += Time.deltaTime;
             increaseAnimSpeed += Time.deltaTime;
             // Speed rises by PlayerSpeedIncrement every 0.1 s, about 10 times per second.
             // Animation speed rises every 2 s. Neither has a cap, and both stop while dead.
-            if (increreaseSpeed > 0.1f)
+            if (increaseSpeed > 0.1f)
             {
 
                 LuiRunningSpeed = LuiRunningSpeed + PlayerSpeedIncrement;
-                increreaseSpeed = 0;
+                increaseSpeed = 0;
             }
 
             if (increaseAnimSpeed > 2f)

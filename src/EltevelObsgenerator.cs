@@ -15,7 +15,7 @@ public class EltevelObsgenerator : MonoBehaviour
 	public float minSpread;  //the minimum distance between spawned obstacles in the z axis
 	public float maxSpread;  //the maximum distance between spawned obstacles in the z axis
 	bool ProbsUpdated;
-	float FTime;
+	float startZDistance;
 	GameObject obstaclePrefab;  //randomly picked obstacle
 	float zSpread;  //used to determine gap between obstacles
 	float lastzPos;  //keep track of the last spawn position in the z axis
@@ -24,9 +24,9 @@ public class EltevelObsgenerator : MonoBehaviour
 	void Start () 
 	{
 		ins = this;
-		// FTime keeps the inspector value of zDistance, because zDistance is overwritten before
+		// startZDistance keeps the inspector value of zDistance, because zDistance is overwritten before
 		// every spawn.
-		FTime = zDistance;
+		startZDistance = zDistance;
 		// Negative infinity makes the gap check pass on the first Update, so a piece spawns at
 		// once.
 		lastzPos = float.NegativeInfinity;
@@ -49,12 +49,12 @@ public class EltevelObsgenerator : MonoBehaviour
 			{
 				// The first piece comes 100 units closer. With zDistance 150 it lands 50 ahead of
 				// the player.
-				zDistance = FTime - 100;
+				zDistance = startZDistance - 100;
 				firstTime = false;
  			} 
 			else 
 			{
-				zDistance = FTime;
+				zDistance = startZDistance;
 			}
 			if (Selected_Value < 4) 
 			{
