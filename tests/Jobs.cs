@@ -7,7 +7,7 @@ using Xunit;
 public class Jobs
 {
     [Fact]
-    public void J01_SavedProgress_QuitSavesWhatTheMenuLoads()
+    public void SavedProgress_QuitSavesWhatTheMenuLoads()
     {
         Play.Run();
         Assert.Equal(2, Utility.ins.totalPotions);
@@ -25,7 +25,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J02_MainMenuDialog_BuysPotions()
+    public void MainMenuDialog_BuysPotions()
     {
         Levels.Start(1);
         Utility.ins.totalCoins = 3000;
@@ -38,7 +38,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J03_StartRun_BothRunAndScoreCounts()
+    public void StartRun_BothRunAndScoreCounts()
     {
         Play.Run();
         Levels.Run(1);
@@ -49,7 +49,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J04_EltevelControls_LanesJumpAndSlide()
+    public void EltevelControls_LanesJumpAndSlide()
     {
         Play.Run();
         Levels.Swipe("left", "left");
@@ -68,7 +68,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J05_ClarieControls_LanesAndJump()
+    public void ClarieControls_LanesAndJump()
     {
         Play.Run();
         Levels.Swipe("right", "right");
@@ -83,7 +83,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J06_Pickups_CoinPotionMagnetCouple()
+    public void Pickups_CoinPotionMagnetCouple()
     {
         Play.Run();
         Levels.Tap("right");
@@ -108,7 +108,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J07_Death_ClarieDownEltevelBoostsAndTheDogComes()
+    public void Death_ClarieDownEltevelBoostsAndTheDogComes()
     {
         Play.Run();
         Levels.Swipe("left", "right");
@@ -129,7 +129,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J08_Revive_ClarieRunsAgainAndEltevelSlowsBack()
+    public void Revive_ClarieRunsAgainAndEltevelSlowsBack()
     {
         Play.Run();
         Levels.Swipe("left", "right");
@@ -145,7 +145,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J09_SpeedRamp_RisesWhileAlive()
+    public void SpeedRamp_RisesWhileAlive()
     {
         Play.Run();
         Levels.Run(2.1f);
@@ -154,7 +154,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J10_EndlessTrack_SpawnsAheadAndMovesPatches()
+    public void EndlessTrack_SpawnsAheadAndMovesPatches()
     {
         Play.Run();
         Levels.Swipe("right", "right");
@@ -169,7 +169,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J11_Pools_HandOutEachPieceOnce()
+    public void Pools_HandOutEachPieceOnce()
     {
         CoinsFactory.coinsInstance.resetCoinsFactory();
         ObstaclesFactory.obstacleInstance.resetObstaclesFactory();
@@ -193,7 +193,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J12_Sky_NightStartBrightensAtDawn()
+    public void Sky_NightStartBrightensAtDawn()
     {
         Play.Run(2);
         Assert.Equal(0f, Levels.Sky.backgroundColor.b);
@@ -204,7 +204,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J13_GameplayDialog_BuysPotions()
+    public void GameplayDialog_BuysPotions()
     {
         Play.Run();
         Utility.ins.totalCoins = 5000;
@@ -217,7 +217,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J14_GameOver_AddsGoldOnceAndCountsUp()
+    public void GameOver_AddsGoldOnceAndCountsUp()
     {
         Play.Run();
         Utility.ins.totalCoins = 100;
@@ -237,7 +237,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J15_Facebook_LoginOpensSharePanel()
+    public void Facebook_LoginOpensSharePanel()
     {
         Levels.Start(1);
         Levels.Tap("fblogout");
@@ -249,7 +249,7 @@ public class Jobs
     }
 
     [Fact]
-    public void J16_SmallParts()
+    public void SmallParts()
     {
         Levels.Start(1);
         Animator dog = Engine.Objects.First(g => g.name == "MenuDog").GetComponent<Animator>();
