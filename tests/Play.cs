@@ -15,7 +15,7 @@ static class Play
 
     /// <summary>Puts a piece of the level's own kind ahead of Eltevel, as the spawner would.</summary>
     public static GameObject Ahead(GameObject prefab, float z = 3f) =>
-        (GameObject)Object.Instantiate(prefab, new Vector3(0, 0, Levels.Lui.transform.position.z + z), Quaternion.identity);
+        Object.Instantiate(prefab, new Vector3(0, 0, Levels.Lui.transform.position.z + z), Quaternion.identity);
 
     public static string Text(string name) => Levels.Texts.Find(t => t.gameObject.name == name).text;
     public static bool Shown(string name) => Levels.Shown[name].activeInHierarchy;
