@@ -24,8 +24,8 @@ public class EltevelObsgenerator : MonoBehaviour
 	void Start () 
 	{
 		ins = this;
-		// startZDistance keeps the inspector value of zDistance, because zDistance is overwritten before
-		// every spawn.
+		// startZDistance keeps the inspector value of zDistance, because zDistance is overwritten
+		// before every spawn.
 		startZDistance = zDistance;
 		// Negative infinity makes the gap check pass on the first Update, so a piece spawns at
 		// once.
