@@ -102,7 +102,7 @@ public class DialogHandler : MonoBehaviour {
                 if (Utility.ins.totalCoins >= 3000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 3000;
-                    Utility.ins.totalPotions += 6;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 6;
                     print("idr 3");
                     gameObject.SetActive(false);
                 }
@@ -120,7 +120,7 @@ public class DialogHandler : MonoBehaviour {
                 if (Utility.ins.totalCoins >= 5000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 5000;
-                    Utility.ins.totalPotions += 12;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 12;
                     gameObject.SetActive(false);
                 }
                 else
@@ -135,7 +135,7 @@ public class DialogHandler : MonoBehaviour {
                 if (Utility.ins.totalCoins >= 8000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 8000;
-                    Utility.ins.totalPotions += 24;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 24;
                     gameObject.SetActive(false);
                 }
                 else

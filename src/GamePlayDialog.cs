@@ -74,7 +74,7 @@ public class GamePlayDialog : MonoBehaviour
                 if (Utility.ins.totalCoins >= 3000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 3000;
-                    Utility.ins.totalPotions += 6;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 6;
                     print("idr 3");
                     gameObject.SetActive(false);
                 }
@@ -92,7 +92,7 @@ public class GamePlayDialog : MonoBehaviour
                 if (Utility.ins.totalCoins >= 5000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 5000;
-                    Utility.ins.totalPotions += 12;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 12;
                     gameObject.SetActive(false);
                 }
                 else
@@ -107,7 +107,7 @@ public class GamePlayDialog : MonoBehaviour
                 if (Utility.ins.totalCoins >= 8000)
                 {
                     Utility.ins.totalCoins = Utility.ins.totalCoins - 8000;
-                    Utility.ins.totalPotions += 24;
+                    Utility.ins.totalPotions = Utility.ins.totalPotions += 24;
                     gameObject.SetActive(false);
                 }
                 else
