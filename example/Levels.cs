@@ -147,11 +147,7 @@ public static class Levels
         Buttons["signin"] = () => main.ShowDialog(3);
         Buttons["rate"] = () => main.ShowDialog(4);
         Buttons["upgrades"] = () => dialog.UpgradesMenu.SetActive(true);
-        for (int item = 1; item <= 3; item++)
-        {
-            int no = item;
-            Buttons["buy" + (6 << (item - 1))] = () => { shop.SelectItem(no); main.ShowDialog(2); };
-        }
+        BuyButtons(shop, main.ShowDialog);
         Buttons["yes"] = dialog.YesActions;
         Buttons["no"] = dialog.NoActions;
         Buttons["ok"] = () => panel.SetActive(false);
@@ -272,16 +268,22 @@ public static class Levels
         Buttons["right"] = Clarie.swipeRight;
         Buttons["quit"] = () => ui.ShowDialog(1);
         Buttons["upgrades"] = () => dialog.UpgradesMenu.SetActive(true);
-        for (int item = 1; item <= 3; item++)
-        {
-            int no = item;
-            Buttons["buy" + (6 << (item - 1))] = () => { shop.SelectItem(no); ui.ShowDialog(2); };
-        }
+        BuyButtons(shop, ui.ShowDialog);
         Buttons["yes"] = dialog.YesActions;
         Buttons["no"] = dialog.NoActions;
         Buttons["ok"] = () => panel.SetActive(false);
         Buttons["buycoins"] = dialog.BuyCoinsToSHop;
         Buttons["gameover"] = () => over.SetActive(true);
+    }
+
+    /// <summary>The shop's buy6, buy12 and buy24: each selects its item, then opens the purchase dialog.</summary>
+    static void BuyButtons(shopControler shop, Action<int> showDialog)
+    {
+        for (int item = 1; item <= 3; item++)
+        {
+            int no = item;
+            Buttons["buy" + (6 << (item - 1))] = () => { shop.SelectItem(no); showDialog(2); };
+        }
     }
 
     /// <summary>A runner: capsule, rigidbody, animator, four sounds, sparkles and two magnet collectors.</summary>
